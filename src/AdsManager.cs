@@ -387,7 +387,7 @@ public class AdsManager : MonoBehaviour {
 		yield return new WaitForSeconds (2f);
 
 		TJAds.ShowBanner (new TJAds.Param () {
-			place = TJAds.Place.底部
+			place = TJAds.Place.BOTTOM
 		});
 	
 	

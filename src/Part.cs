@@ -1,0 +1,8 @@
+/// <summary>
+/// 障碍物被碰到的部位
+/// </summary>
+public enum Part
+{
+    head,
+    body
+}
