@@ -15,7 +15,7 @@ public static class MainScene
     /// <summary>The "Canvas" object of the last scene built.</summary>
     public static GameObject Canvas { get; private set; }
 
-    public static GameObject Build(bool isOpenAd = false)
+    public static GameObject Build(bool isOpenAd = false, bool isTestPackage = false)
     {
         GameObject root = new GameObject("MainScene");
         root.SetActive(false);
@@ -89,6 +89,7 @@ public static class MainScene
         adsMng.isOpenAd = isOpenAd;
         adsMng.hutuiImg = hutuiImg;
 
+        facade.isTestPackage = isTestPackage;
         facade.screenMask = screenMask;
         facade.screenButtonMask = screenButtonMask;
         facade.spriteMask = spriteMask;

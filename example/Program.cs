@@ -50,6 +50,8 @@ public static class Program
             }
             output.Flush();
         }
+        // Unity writes PlayerPrefs when the application quits.
+        PlayerPrefs.Save();
         return 0;
     }
 }

@@ -105,6 +105,7 @@ public class DailyItem : MonoBehaviour
         // item's isCanInp blocks it as well.
         PlayerPrefs.SetString("DailyPanel", "false");
         PlayerPrefs.Save();
+        isCanInp = false;
         transform.Find("mask").gameObject.SetActive(true);
         transform.Find("selec").gameObject.SetActive(false);
     }

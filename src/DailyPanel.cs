@@ -244,7 +244,7 @@ public class DailyPanel : MonoBehaviour
         }
         PlayerPrefs.SetInt("DailyDayNum", i);
         PlayerPrefs.SetString("DailyPanel", "false");
-        PlayerPrefs.Save();
+        GameFCD.SaveCoinData();
         dailyItems[i - 1].transform.Find("mask").gameObject.SetActive(true);
         dailyItems[i - 1].transform.Find("selec").gameObject.SetActive(false);
         // Greys out and disables the button after a claim.

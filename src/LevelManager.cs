@@ -287,6 +287,8 @@ public class LevelManager : MonoBehaviour
             yield return null;
         }
 
+        //这一关之前的最好星数，重玩时按提升发奖励
+        GameFCD.passPanel.hasStarNum = chapterDatasResult[(CurrentLevel - 1) / CHAPTER_LEVEL_COUNT + 1][(CurrentLevel - 1) % CHAPTER_LEVEL_COUNT];
         GameFCD.passPanel.PassLevel(ink);
     }
 

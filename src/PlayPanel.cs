@@ -702,7 +702,6 @@ public class PlayPanel : BasePanel
             return;
         }
         gameTimes = 1;
-        Init();
         isHasHint = false;
         GameFCD.ScreenDarken();
         int temp = 0;
@@ -718,6 +717,7 @@ public class PlayPanel : BasePanel
                 StopHintBtnAnim();
                 skipBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(260f, 221);
                 LevelMng.NextLevel();
+                Init();
                 AdsManager.LevelStart("level." + LevelMng.CurrentLevel.ToString());
                 StartCoroutine(CheckChallengeUpdate());
             }
