@@ -218,28 +218,37 @@ public class ShopPanel : BasePanel
         }
 
         //每日免费试用
-        if (index == trialIndex && TimeManager.Instance.CanTimer(TimerName.ThemeTimer.ToString()))
+        if (index == trialIndex)
         {
-            if (GameFCD.adsMng.isOpenAd)
-            {
-                GameFCD.adsMng.ShowIncent(ThemeTrialCallBackIncent);
-            }
-            else
-            {
-                ThemeTrial();
-            }
+            TrialBtnClick(TimerName.ThemeTimer, ThemeTrial);
         }
     }
 
-    private void ThemeTrialCallBackIncent(bool result)
+    //每日试用：开广告时看完激励视频才开始
+    private void TrialBtnClick(TimerName timerName, Action trial)
     {
-        if (result)
+        if (!TimeManager.Instance.CanTimer(timerName.ToString()))
         {
-            ThemeTrial();
+            return;
+        }
+
+        if (GameFCD.adsMng.isOpenAd)
+        {
+            GameFCD.adsMng.ShowIncent(result =>
+            {
+                if (result)
+                {
+                    trial();
+                }
+                else
+                {
+                    TJSDKBase.Instance.ShowToast("暂无视频");
+                }
+            });
         }
         else
         {
-            TJSDKBase.Instance.ShowToast("暂无视频");
+            trial();
         }
     }
 
@@ -253,14 +262,19 @@ public class ShopPanel : BasePanel
         LevelMng.SetPreviousTheme(trialIndex);
 
         SetBtnState(themeBtns[LevelMng.themePreviousIndex], true, false);
-        SetBtnState(themeBtns[trialIndex], false, true);
+        StartTrialTimer(TimerName.ThemeTimer, themeBtns[trialIndex]);
+    }
 
+    //试用倒计时
+    private void StartTrialTimer(TimerName timerName, Button btn)
+    {
+        SetBtnState(btn, false, true);
         TimeManager.Instance.CreateTimer(new TimeItem
         {
-            Name = TimerName.ThemeTimer.ToString(),
+            Name = timerName.ToString(),
             StartDateTime = DateTime.Now,
             TargetCoinDateTime = DateTime.Now.AddMinutes(trialMinutes)
-        }, themeBtns[trialIndex].transform.Find("timer").GetComponent<Text>());
+        }, btn.transform.Find("timer").GetComponent<Text>());
     }
 
     private void BallBtnClick(int index)
@@ -276,28 +290,9 @@ public class ShopPanel : BasePanel
         }
 
         //每日免费试用
-        if (index == trialIndex && TimeManager.Instance.CanTimer(TimerName.BallTimer.ToString()))
+        if (index == trialIndex)
         {
-            if (GameFCD.adsMng.isOpenAd)
-            {
-                GameFCD.adsMng.ShowIncent(BallTrialCallBackIncent);
-            }
-            else
-            {
-                BallTrial();
-            }
-        }
-    }
-
-    private void BallTrialCallBackIncent(bool result)
-    {
-        if (result)
-        {
-            BallTrial();
-        }
-        else
-        {
-            TJSDKBase.Instance.ShowToast("暂无视频");
+            TrialBtnClick(TimerName.BallTimer, BallTrial);
         }
     }
 
@@ -311,14 +306,7 @@ public class ShopPanel : BasePanel
         LevelMng.SetBallSkin(trialIndex);
 
         SetBtnState(ballBtns[LevelMng.ballPreviousIndex], true, false);
-        SetBtnState(ballBtns[trialIndex], false, true);
-
-        TimeManager.Instance.CreateTimer(new TimeItem
-        {
-            Name = TimerName.BallTimer.ToString(),
-            StartDateTime = DateTime.Now,
-            TargetCoinDateTime = DateTime.Now.AddMinutes(trialMinutes)
-        }, ballBtns[trialIndex].transform.Find("timer").GetComponent<Text>());
+        StartTrialTimer(TimerName.BallTimer, ballBtns[trialIndex]);
     }
 
     private void InkBtnClick(int index)

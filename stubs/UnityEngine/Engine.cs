@@ -252,12 +252,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines)
-                if (co.owner == (object)owner) co.done = true;
-        }
-
         static void StopDeadCoroutines()
         {
             foreach (Coroutine co in coroutines)
