@@ -8,7 +8,7 @@ public class FacadeTests : SceneTest
 {
     static AudioManager Audio { get { return Game.audioMng; } }
 
-    // Guards the button sound on the effect source, other effects on their own source and the music switch.
+    // Guards the music playing from the start, the button sound on the effect source, other effects on their own source and the music switch.
     [Fact]
     public void SoundsPlayOnTheirOwnSources()
     {
@@ -19,11 +19,11 @@ public class FacadeTests : SceneTest
         Game.PlayOthAudioByName(AudioManager.clip_star);
         Assert.Equal("AudioClip/Star", Audio.otherAudio.clip.name);
         Assert.Equal("AudioClip/Button", Audio.normalAudio.clip.name);
-        Assert.False(Audio.bgAudio.isPlaying);
-        Game.PlayBGM();
         Assert.True(Audio.bgAudio.isPlaying);
         Game.StopBGM();
         Assert.False(Audio.bgAudio.isPlaying);
+        Game.PlayBGM();
+        Assert.True(Audio.bgAudio.isPlaying);
     }
 
     // Guards repeat sounds: each on its own object, destroyed after the one-second clip.

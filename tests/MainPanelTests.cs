@@ -27,7 +27,6 @@ public class MainPanelTests : SceneTest
     public void SettingsOnTheMainPanelToggleSoundAndMusic()
     {
         StartOnMainPanel();
-        Game.PlayBGM();
         Game.mainPanel.UpdateAudioActive();
         Click("MainPanel/SettingPanel/BackBtn");
         Assert.False(Shown("MainPanel/SettingPanel"));
@@ -48,7 +47,6 @@ public class MainPanelTests : SceneTest
     public void SettingsOnThePlayAndChallengePanelsAgree()
     {
         StartOnMainPanel();
-        Game.PlayBGM();
         Click("MainPanel/PlayBtn");
         Click("PlayPanel/Top/PauseBtn");
         Click("PlayPanel/PausePanel/Panel/AudioBtn");

@@ -13,8 +13,15 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
+        // On by default in Unity: a source with a clip starts when its object wakes (the scene's music).
+        public bool playOnAwake = true;
 
         bool playing;
+
+        void Awake()
+        {
+            if (playOnAwake && clip != null) Play();
+        }
 
         // Stays true until Stop (nothing plays out here).
         public bool isPlaying { get { return playing; } }
