@@ -15,12 +15,6 @@ public static class ArrayExtensions
             return 0;
         }
 
-        // 给定下标不在数组内时，任意下标都可以
-        if (exceptIndex < 0 || exceptIndex >= array.Length)
-        {
-            return Random.Range(0, array.Length);
-        }
-
         // 在其余 Length - 1 个下标中取一个，跳过 exceptIndex
         int index = Random.Range(0, array.Length - 1);
         if (index >= exceptIndex)

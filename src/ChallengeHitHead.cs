@@ -66,11 +66,6 @@ public class ChallengeHitHead : MonoBehaviour
         EventDispatcher.RemoveEventListener(TOUCH_OBSTACLE, OnTouchObstacle);
     }
 
-    void OnDestroy()
-    {
-        EventDispatcher.RemoveEventListener(TOUCH_OBSTACLE, OnTouchObstacle);
-    }
-
     void Update()
     {
         if (isFinish)

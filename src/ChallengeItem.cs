@@ -70,13 +70,4 @@ public class ChallengeItem : MonoBehaviour
             Destroy(gameObject);
         });
     }
-
-    private void OnDestroy()
-    {
-        // 关卡被销毁时停止移动，不再回调
-        if (moveTweener != null)
-        {
-            moveTweener.Kill();
-        }
-    }
 }
