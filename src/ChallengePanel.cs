@@ -92,19 +92,11 @@ public class ChallengePanel : BasePanel
 
     private void FalldownBtnClick()
     {
-        if (!falldownBtn.interactable)
-        {
-            return;
-        }
         PlayChallenge(ChallengeType.FallDownALittle);
     }
 
     private void HitheadBtnClick()
     {
-        if (!hitheadBtn.interactable)
-        {
-            return;
-        }
         PlayChallenge(ChallengeType.HitHead);
     }
 

@@ -107,11 +107,6 @@ public class ChapterPanel : BasePanel
 
     private void ChapterBtnClick(int index)
     {
-        if (!IsUnlock(index))
-        {
-            return;
-        }
-
         GameFCD.PlayNorAudioByName("AudioClip/Button");
         GameFCD.levelsPanel.isChapterLoad = true;
         GameFCD.levelsPanel.chapterIndex = index + 1;

@@ -136,11 +136,6 @@ public class LevelsPanel : BasePanel
     private void LevelBtnClick(int index)
     {
         int level = (currentChapter - 1) * 10 + index + 1;
-        if (!IsUnlock(level))
-        {
-            return;
-        }
-
         GameFCD.PlayNorAudioByName("AudioClip/Button");
         GameFacade.Instance.isOpenRewardImg = true;
         LevelMng.CurrentLevel = level;
