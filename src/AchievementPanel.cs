@@ -108,9 +108,9 @@ public class AchievementPanel : MonoBehaviour
             switch (i)
             {
                 case 0:
-                    // Chapter thresholds are ten times the chapter number: chapter 1 needs
-                    // HIGHEST_LEVEL 10, chapter 15 needs 150.
-                    if (LevelManager.HIGHEST_LEVEL >= 10)
+                    // Chapter thresholds are ten times the chapter number: chapter 1 is complete
+                    // once level 10 is cleared (HIGHEST_LEVEL 11), chapter 15 once level 150 is.
+                    if (LevelManager.HIGHEST_LEVEL > 10)
                     {
                         compl = true;
                     }
@@ -120,7 +120,7 @@ public class AchievementPanel : MonoBehaviour
                     }
                     break;
                 case 1:
-                    if (LevelManager.HIGHEST_LEVEL >= 30)
+                    if (LevelManager.HIGHEST_LEVEL > 30)
                     {
                         compl = true;
                     }
@@ -130,7 +130,7 @@ public class AchievementPanel : MonoBehaviour
                     }
                     break;
                 case 2:
-                    if (LevelManager.HIGHEST_LEVEL >= 60)
+                    if (LevelManager.HIGHEST_LEVEL > 60)
                     {
                         compl = true;
                     }
@@ -140,7 +140,7 @@ public class AchievementPanel : MonoBehaviour
                     }
                     break;
                 case 3:
-                    if (LevelManager.HIGHEST_LEVEL >= 100)
+                    if (LevelManager.HIGHEST_LEVEL > 100)
                     {
                         compl = true;
                     }
@@ -150,7 +150,7 @@ public class AchievementPanel : MonoBehaviour
                     }
                     break;
                 case 4:
-                    if (LevelManager.HIGHEST_LEVEL >= 150)
+                    if (LevelManager.HIGHEST_LEVEL > 150)
                     {
                         compl = true;
                     }

@@ -235,6 +235,7 @@ public class AdsManager : MonoBehaviour {
 		int coin = GameFacade.Instance.coinNum + 500;
 		GameFacade.Instance.UpdateCoins (coin);
 		GameFacade.Instance.passPanel.UpdateCoins (coin);
+		GameFacade.Instance.SaveCoinData ();
 
 		TJAds.ShowNormal ();
 	}

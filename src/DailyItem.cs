@@ -61,7 +61,7 @@ public class DailyItem : MonoBehaviour
 
     private void OkBtnClick()
     {
-        if (!isCanInp)
+        if (!isCanInp || PlayerPrefs.GetString("DailyPanel") == "false")
         {
             return;
         }

@@ -274,8 +274,8 @@ public class MainPanel : BasePanel
 
     private void FreeCoinTimer()
     {
-        // Only sets up a countdown while the target time is still ahead; once it has passed,
-        // nothing is changed here and Update keeps any running timer going.
+        // Sets up a countdown while the target time is still ahead; once it has passed, Update
+        // ends any running timer on its next frame.
         if (DateTime.Now.CompareTo(targetCoinDateTime) < 0)
         {
             isTimer = true;
@@ -286,6 +286,10 @@ public class MainPanel : BasePanel
             giftTimerTxt.text = string.Format("{0:d2}:{1:d2}", minute, second);
             giftBtn.transform.Find("Img").GetComponent<Animation>().Stop();
             freeCoinIma.gameObject.SetActive(false);
+        }
+        else
+        {
+            hasTime = 0f;
         }
     }
 
@@ -457,7 +461,7 @@ public class MainPanel : BasePanel
         GameFacade.Instance.isOpenRewardImg = true;
         // Once CurrentLevel has gone past the loaded levels, outside test mode, the player is sent
         // to chapter selection instead of starting a level.
-        if (!LevelMng.isTest && LevelMng.CurrentLevel >= LevelMng.levelObjs.Length)
+        if (!LevelMng.isTest && LevelMng.CurrentLevel > LevelMng.levelObjs.Length)
         {
             GameFCD.ScreenDarken(UIPanelType.ChapterPanel, false);
             return;
@@ -579,10 +583,9 @@ public class MainPanel : BasePanel
         }
         else
         {
-            // The hint count is replaced with num rather than added to, and is saved under "HINT"
-            // straight away.
-            GameFCD.hintNum = num;
-            PlayerPrefs.SetInt("HINT", num);
+            // The hints are added to the count and saved under "HINT" straight away.
+            GameFCD.hintNum += num;
+            PlayerPrefs.SetInt("HINT", GameFCD.hintNum);
             PlayerPrefs.Save();
         }
     }

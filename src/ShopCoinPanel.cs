@@ -145,8 +145,8 @@ public class ShopCoinPanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only starts the countdown while now is before the target; an expired target leaves isTimer
-    /// as it was.
+    /// Starts the countdown while now is before the target; once the target has passed, Update
+    /// ends any running timer on its next frame.
     /// </summary>
     void FreeCoinTimer() {
         if (DateTime.Now.CompareTo(targetCoinDateTime) < 0) {
@@ -156,6 +156,8 @@ public class ShopCoinPanel : MonoBehaviour {
             int tempMinute = (int)(hasTime / 60);
             int tempSecond = (int)(hasTime % 60);
             freeTimerTxt.text = string.Format("{0:d2}:{1:d2}", tempMinute, tempSecond);
+        } else {
+            hasTime = 0;
         }
     }
 

@@ -212,6 +212,12 @@ public class ShopPanel : BasePanel
         {
             LevelMng.SetThemeSkin(index);
             PlayerPrefs.SetInt("ThemeIndex", index);
+            //试用中换上的皮肤就是试用结束时恢复的皮肤
+            if (TimeManager.Instance.theIsTimer)
+            {
+                LevelMng.themePreviousIndex = index;
+                PlayerPrefs.SetString("themePreviousIndex", index.ToString());
+            }
             PlayerPrefs.Save();
             UpdateThemeBtns();
             return;
@@ -284,6 +290,11 @@ public class ShopPanel : BasePanel
         {
             LevelMng.SetBallSkin(index);
             PlayerPrefs.SetInt("BallIndex", index);
+            if (TimeManager.Instance.ballIsTimer)
+            {
+                LevelMng.ballPreviousIndex = index;
+                PlayerPrefs.SetString("ballPreviousIndex", index.ToString());
+            }
             PlayerPrefs.Save();
             UpdateBallBtns();
             return;

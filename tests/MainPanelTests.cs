@@ -100,6 +100,15 @@ public class MainPanelTests : SceneTest
         Assert.True(Shown("MainPanel/Top/GiftBtn/Image"));
         Click("MainPanel/Top/GiftBtn");
         Assert.Equal(400, PlayerPrefs.GetInt("CoinNum"));
+
+        // The target passes while the panel is hidden: shown again, the gift is free.
+        Click("MainPanel/PlayBtn");
+        Game.mainPanel.targetCoinDateTime = DateTime.Now.AddSeconds(-1);
+        Click("PlayPanel/Top/PauseBtn");
+        Click("PlayPanel/PausePanel/Panel/HomeBtn");
+        Assert.Equal("", TextOf("MainPanel/Top/GiftBtn/timer"));
+        Click("MainPanel/Top/GiftBtn");
+        Assert.Equal(600, PlayerPrefs.GetInt("CoinNum"));
     }
 
     // With ads on, the coins wait for the rewarded ad: granted off-device, a toast when there is no ad.
@@ -147,6 +156,7 @@ public class MainPanelTests : SceneTest
     [Fact]
     public void RedeemCodesPayOncePerGroup()
     {
+        PlayerPrefs.SetInt("HINT", 10);
         StartOnMainPanel();
         Refused("", "兑换码不能为空");
         Refused("HELLO", "无效的兑换码");
@@ -167,12 +177,12 @@ public class MainPanelTests : SceneTest
         Assert.Equal(800, PlayerPrefs.GetInt("CoinNum"));
         Redeem("CNHXX000001");
         Assert.Equal("4", TextOf("MainPanel/RedeemPanel/Panel2/HintTxt"));
-        Assert.Equal(4, PlayerPrefs.GetInt("HINT"));
+        Assert.Equal(14, PlayerPrefs.GetInt("HINT"));
         Assert.Equal("yyy", PlayerPrefs.GetString("REDEEM"));
 
         Run("focus off");
         Restart();
-        Assert.Equal(4, Game.hintNum);
+        Assert.Equal(14, Game.hintNum);
         Refused("BNHXX000001", "无效的兑换码");
         Refused("CNHXX000002", "无效的兑换码");
     }
@@ -199,6 +209,7 @@ public class MainPanelTests : SceneTest
             string claim = d % 2 == 0 ? Day(d % 7) + "bg" : "MainPanel/DailyPanel/BG/OK";
             Click(claim);
             Run("click " + claim);
+            Run("click " + Day(d % 7) + "bg");
             Assert.Equal(coins + pay[d], Game.coinNum);
             Assert.True(Ui(Day(d % 7) + "mask").activeSelf);
             Assert.Equal(d % 7 + 1, PlayerPrefs.GetInt("DailyDayNum"));
@@ -246,13 +257,13 @@ public class MainPanelTests : SceneTest
         Assert.Equal(530, PlayerPrefs.GetInt("CoinNum"));
     }
 
-    // Thirteen rows: chapter rows done from HIGHEST_LEVEL, star rows from "starAll", refreshed on each opening.
+    // Thirteen rows: chapter rows done once their last level is cleared (HIGHEST_LEVEL past it), star rows from "starAll", refreshed on each opening.
     [Fact]
     public void AchievementsShowProgress()
     {
         PlayerPrefs.SetInt("HIGHEST_LEVEL", 30);
         PlayerPrefs.SetInt("starAll", 45);
-        string[] progress = { "1/1", "1/1", "0/1", "0/1", "0/1", "15/15", "40/40", "45/70", "45/100", "45/150", "45/200", "45/300", "45/600" };
+        string[] progress = { "1/1", "0/1", "0/1", "0/1", "0/1", "15/15", "40/40", "45/70", "45/100", "45/150", "45/200", "45/300", "45/600" };
         StartOnMainPanel();
         Click("MainPanel/Bottom/AchievementBtn");
         Transform rows = Ui("MainPanel/AchievementPanel/Rect/Content/ItemRect").transform;
@@ -270,7 +281,7 @@ public class MainPanelTests : SceneTest
 
         Click("MainPanel/AchievementPanel/Top/BackBtn");
         Assert.False(Shown("MainPanel/AchievementPanel"));
-        LevelManager.HIGHEST_LEVEL = 150;
+        LevelManager.HIGHEST_LEVEL = 151;
         PlayerPrefs.SetInt("starAll", 600);
         Click("MainPanel/Bottom/AchievementBtn");
         for (int i = 0; i < 13; i++) Assert.True(Shown("MainPanel/AchievementPanel/Rect/Content/ItemRect/" + Host.Clean(rows.GetChild(i).name) + "/state/OK"));

@@ -139,7 +139,7 @@ public class PlayTests : SceneTest
         Assert.False(Shown(P + "Top/HintHand"));
     }
 
-    [Fact] // Skip loads and saves the next level; on the last level it opens the chapter panel.
+    [Fact] // Skip loads and saves the next level, which Play from home starts too; on the last level skip opens the chapter panel.
     public void SkipLoadsNextLevel()
     {
         PlayerPrefs.SetInt("CurrentLevel", 11);
@@ -148,6 +148,10 @@ public class PlayTests : SceneTest
         Assert.Equal("Level (12)(Clone)", Levels.currentLevelObj.name);
         Assert.Equal("关卡\n12", TextOf(P + "LevelNumTxt"));
         Assert.Equal(12, PlayerPrefs.GetInt("CurrentLevel"));
+        Click(P + "Top/PauseBtn");
+        Click(P + "PausePanel/Panel/HomeBtn");
+        Click("MainPanel/PlayBtn");
+        Assert.Equal("Level (12)(Clone)", Levels.currentLevelObj.name);
         Click(P + "SkipBtn");
         Assert.True(Shown("ChapterPanel") && !Shown("PlayPanel"));
         Assert.Equal(12, PlayerPrefs.GetInt("CurrentLevel"));
@@ -198,6 +202,7 @@ public class PlayTests : SceneTest
         Click(P + "CommentPanel/Panel/CommentBtn");
         Assert.False(panel.activeSelf);
         Assert.Equal("500", TextOf(P + "Top/CoinTxt"));
+        Assert.Equal(500, Coins);
         Assert.Equal(1, PlayerPrefs.GetInt("Comment"));
         for (int i = 0; i < 3; i++) Click(P + "Top/ReplayBtn");
         Assert.False(panel.activeSelf);

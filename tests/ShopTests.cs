@@ -105,12 +105,14 @@ public class ShopTests : SceneTest
         Assert.Equal(Levels.inkSkinObjs[2], Levels.currentLevelObj.GetComponent<Level>().inkColor);
     }
 
-    [Theory] // Theme or ball 1 can be tried once a day: shown with a countdown, kept over a restart, and the skin used before comes back at the end.
-    [InlineData(true, false)]
-    [InlineData(false, false)]
-    [InlineData(true, true)]
-    [InlineData(false, true)]
-    public void DailyTrial(bool theme, bool restart)
+    [Theory] // Theme or ball 1 can be tried once a day: shown with a countdown, kept over a restart, and the skin used before (or an owned one used during it) comes back at the end.
+    [InlineData(true, false, false)]
+    [InlineData(false, false, false)]
+    [InlineData(true, true, false)]
+    [InlineData(false, true, false)]
+    [InlineData(true, false, true)]
+    [InlineData(false, false, true)]
+    public void DailyTrial(bool theme, bool restart, bool useOwned)
     {
         string key = theme ? "Theme" : "Ball";
         string btn = theme ? T + "Sky" : B + "1)/Btn", prev = theme ? T + "Grass" : B + "2)/Btn";
@@ -129,12 +131,20 @@ public class ShopTests : SceneTest
         Assert.Equal("UsingImg", State(btn));
         Assert.Equal("SelectedImg", State(prev));
         Assert.Matches("^2:5[0-9]$", TextOf(btn + "/timer"));
+        int end = useOwned ? 0 : 2;
+        if (useOwned)
+        {
+            prev = theme ? T + "Paper" : B + "0)/Btn";
+            Click(prev);
+            Assert.Equal(0, PlayerPrefs.GetInt(key + "Index"));
+        }
         Wait(180f);
-        Assert.Equal(2, Skin(theme));
+        Assert.Equal(end, Skin(theme));
+        Assert.Equal(end.ToString(), PlayerPrefs.GetString(key.ToLower() + "PreviousIndex"));
         Assert.False(Shown(btn + "/timer"));
         Assert.Equal("UsingImg", State(prev));
         Click(btn);
-        Assert.Equal(2, Skin(theme));
+        Assert.Equal(end, Skin(theme));
         Assert.False(Shown(btn + "/timer"));
     }
 
@@ -174,6 +184,13 @@ public class ShopTests : SceneTest
         Assert.False(Shown(V + "/FreeTimer"));
         Click(V);
         Assert.Equal(400, PlayerPrefs.GetInt("CoinNum"));
+        // The target passes while the panel is closed: opened again, the coins are free.
+        Click("ShopPanel/ShopCoinPanel/Panel1/CloseBtn");
+        Ui("ShopPanel/ShopCoinPanel").GetComponent<ShopCoinPanel>().targetCoinDateTime = DateTime.Now.AddSeconds(-1);
+        Click("ShopPanel/Top/CoinBtn");
+        Assert.False(Shown(V + "/FreeTimer"));
+        Click(V);
+        Assert.Equal(600, PlayerPrefs.GetInt("CoinNum"));
     }
 
     [Fact] // Play time counts frames, is saved on focus loss, reloaded on focus and after a restart.
