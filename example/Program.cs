@@ -70,7 +70,7 @@ public static class Host
     /// <summary>True once a "quit" command was read.</summary>
     public static bool Finished { get; set; }
 
-    const string Usage = "usage: click PATH | type PATH TEXT | wait SECONDS | key escape | tap | hit PATH NAME"
+    const string Usage = "usage: click PATH | type PATH TEXT | wait SECONDS | key escape | tap | drag X1 Y1 X2 Y2 | hit PATH NAME"
         + " | pointer ui|scene | focus on|off | show | quit";
 
     /// <summary>Runs frames of 1/30 s for the given time.</summary>
@@ -123,7 +123,11 @@ public static class Host
             case "tap":
                 Input.PressMouse(0);
                 Engine.Step(FrameTime);
+                Input.ReleaseMouse(0);
                 Step(SettleSeconds);
+                break;
+            case "drag":
+                if (Drag(rest, output)) Step(SettleSeconds);
                 break;
             case "hit":
                 if (Hit(rest, output)) Step(SettleSeconds);
@@ -203,6 +207,33 @@ public static class Host
         return false;
     }
 
+    /// <summary>"drag X1 Y1 X2 Y2" (screen pixels): press at the first point, move to the second over ten frames, release.</summary>
+    static bool Drag(string rest, TextWriter output)
+    {
+        string[] words = rest.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+        float[] p = new float[4];
+        bool ok = words.Length == 4;
+        for (int i = 0; ok && i < 4; i++) ok = float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out p[i]);
+        if (!ok)
+        {
+            output.WriteLine("error: drag X1 Y1 X2 Y2");
+            return false;
+        }
+        const int moves = 10;
+        Input.mousePosition = new Vector3(p[0], p[1], 0f);
+        Input.PressMouse(0);
+        Engine.Step(FrameTime);
+        for (int i = 1; i <= moves; i++)
+        {
+            float k = (float)i / moves;
+            Input.mousePosition = new Vector3(p[0] + (p[2] - p[0]) * k, p[1] + (p[3] - p[1]) * k, 0f);
+            Engine.Step(FrameTime);
+        }
+        Input.ReleaseMouse(0);
+        Engine.Step(FrameTime);
+        return true;
+    }
+
     /// <summary>"hit PATH NAME": the object at PATH gets OnCollisionEnter2D with NAME's collider.</summary>
     static bool Hit(string rest, TextWriter output)
     {
@@ -255,6 +286,21 @@ public static class Host
             output.WriteLine("error: no canvas");
             return;
         }
+        // The world: the camera, and the current level's children ("dynamic" where the body is not kinematic).
+        GameFacade facade = GameFacade.Instance;
+        string world = "scene: camera " + (facade != null && facade.mainCamera != null ? facade.mainCamera.transform.position.ToString() : "none");
+        GameObject level = facade != null && facade.LevelMng != null ? facade.LevelMng.currentLevelObj : null;
+        if (level != null)
+        {
+            world += "; " + Clean(level.name) + ":";
+            for (int i = 0; i < level.transform.childCount; i++)
+            {
+                Transform child = level.transform.GetChild(i);
+                Rigidbody2D[] bodies = child.gameObject.GetComponents<Rigidbody2D>();
+                world += (i > 0 ? "," : "") + " " + Clean(child.name) + " " + child.position + (bodies.Length > 0 && !bodies[0].isKinematic ? " dynamic" : "");
+            }
+        }
+        output.WriteLine(world);
         for (int i = 0; i < canvas.transform.childCount; i++)
         {
             GameObject panel = canvas.transform.GetChild(i).gameObject;

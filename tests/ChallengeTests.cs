@@ -54,7 +54,7 @@ public class ChallengeTests : SceneTest
         Assert.True(Shown("ChlgPlayPanel"));
     }
 
-    // Guards the falldown round: pan, then ball controls; bodies fall once on screen; the target pays 50 once.
+    // Guards the falldown round: pan, then line drawing (not over the UI); the first line drops the ball, the camera follows, bodies fall once on screen; the target pays 50 once.
     [Fact]
     public void FalldownPansFallsAndPaysOnce()
     {
@@ -74,13 +74,23 @@ public class ChallengeTests : SceneTest
         Assert.Equal(2f, Cam.y, 2);
 
         Rigidbody2D box = InLevel("Box").GetComponent<Rigidbody2D>();
-        Levels.currentLevelObj.GetComponent<ChallengeLevel>().EnableBallPhysics();
-        Wait(0.5f);
+        ChallengeLevel level = Levels.currentLevelObj.GetComponent<ChallengeLevel>();
+        Run("pointer ui");
+        Run("drag 300 900 700 1100");
+        Assert.Empty(level.lineRigidList);
+        Assert.True(ball.GetComponent<Rigidbody2D>().isKinematic);
+        Run("pointer scene");
+        Run("drag 300 900 700 1100");
+        Rigidbody2D line = Assert.Single(level.lineRigidList);
+        Assert.Same(level.transform, line.transform.parent);
+        Assert.Equal(level.inkColor, line.GetComponent<LineRenderer>().startColor);
+        Assert.Equal(11, line.GetComponent<EdgeCollider2D>().points.Length);
+        Assert.True(new Vector3(-1.25f, 1.6875f, 0f) == line.GetComponent<LineRenderer>().GetPosition(0));
         Assert.False(ball.GetComponent<Rigidbody2D>().isKinematic);
-        Assert.InRange(Cam.y - ball.transform.position.y, -0.3f, 0.3f);
-        Assert.True(box.isKinematic);
-        Wait(1f);
+        Assert.True(ball.transform.position.y < -10f);
+        Assert.InRange(Cam.y - ball.transform.position.y, 0f, 1f);
         Assert.False(box.isKinematic);
+        Assert.InRange(box.transform.position.y, -20f, -12.01f);
         Assert.False(box.GetComponent<ScreenActiveObj>().enabled);
 
         Run("hit Falldown/Ball Target");

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics: Rigidbody2D (gravity and velocity only), Collider2D, CircleCollider2D, Collision2D.
+// Stand-in for Unity's 2D physics: Rigidbody2D (gravity and velocity only), Collider2D, CircleCollider2D, EdgeCollider2D, Collision2D.
 // There is no collision detection: the host delivers contacts with SendMessage("OnCollisionEnter2D", new Collision2D(collider)).
 using System.Collections.Generic;
 
@@ -45,6 +45,12 @@ namespace UnityEngine
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
+    }
+
+    public class EdgeCollider2D : Collider2D
+    {
+        // The edge's points, local to its object.
+        public Vector2[] points = new Vector2[0];
     }
 
     public class Collision2D

@@ -1,10 +1,18 @@
-// Stand-in for Unity's rendering components (Camera, Canvas, Sprite, SpriteRenderer, TrailRenderer, LineRenderer,
+// Stand-in for Unity's rendering components (Camera with ScreenToWorldPoint, Canvas, Sprite, SpriteRenderer, TrailRenderer, LineRenderer,
 // ParticleSystem): they keep the values the game sets; nothing is drawn.
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
+
+        // Orthographic: the screen's height spans twice orthographicSize around the camera; z is the distance in front of it.
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float unit = 2f * orthographicSize / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (position.x - Screen.width / 2f) * unit, c.y + (position.y - Screen.height / 2f) * unit, c.z + position.z);
+        }
     }
 
     public class Canvas : Behaviour
@@ -31,6 +39,9 @@ namespace UnityEngine
     public class LineRenderer : Component
     {
         private Vector3[] m_Positions = new Vector3[0];
+
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
 
         public int positionCount
         {
