@@ -11,7 +11,7 @@ public class ChallengePhysicsLine : MonoBehaviour
 {
     private ChallengeLevel challengeLevel;
 
-    private GameObject currentLine;                     //正在画的线
+    private LineRenderer currentLine;                   //正在画的线
     private List<Vector2> linePoints = new List<Vector2>();
 
     void Awake()
@@ -48,11 +48,11 @@ public class ChallengePhysicsLine : MonoBehaviour
 
     private void StartLine()
     {
-        currentLine = new GameObject("Line");
-        currentLine.transform.SetParent(transform, false);
-        LineRenderer lineRenderer = currentLine.AddComponent<LineRenderer>();
-        lineRenderer.startColor = challengeLevel.inkColor;
-        lineRenderer.endColor = challengeLevel.inkColor;
+        GameObject line = new GameObject("Line");
+        line.transform.SetParent(transform, false);
+        currentLine = line.AddComponent<LineRenderer>();
+        currentLine.startColor = challengeLevel.inkColor;
+        currentLine.endColor = challengeLevel.inkColor;
         linePoints.Clear();
         AddPoint();
     }
@@ -67,15 +67,14 @@ public class ChallengePhysicsLine : MonoBehaviour
             return;
         }
         linePoints.Add(point);
-        LineRenderer lineRenderer = currentLine.GetComponent<LineRenderer>();
-        lineRenderer.positionCount = linePoints.Count;
-        lineRenderer.SetPosition(linePoints.Count - 1, point);
+        currentLine.positionCount = linePoints.Count;
+        currentLine.SetPosition(linePoints.Count - 1, point);
     }
 
     //松开结束这条线；不到两个点的不算一条线
     private void EndLine()
     {
-        GameObject line = currentLine;
+        GameObject line = currentLine.gameObject;
         currentLine = null;
         if (linePoints.Count < 2)
         {
