@@ -155,6 +155,7 @@ public static class MainScene
     {
         GameObject level = Make(name, holder);
         Level script = level.AddComponent<Level>();
+        level.AddComponent<PhysicsLine>();
         script.ball = Ball(level.transform, new Vector3(-1.5f, 2f, 0f));
         script.initRigidbodys = new Rigidbody2D[0];
         if (drawLimit)

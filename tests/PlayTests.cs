@@ -26,7 +26,7 @@ public class PlayTests : SceneTest
 
     static int Coins { get { return PlayerPrefs.GetInt("CoinNum"); } }
 
-    [Fact] // Play loads the current level behind the sprite mask; level, coins and ink show; used ink lowers the bar.
+    [Fact] // Play loads the current level behind the sprite mask; level, coins and ink show; a drawn line spends ink and drops the ball; no ink, no line.
     public void PlayShowsLevelAndInk()
     {
         PlayerPrefs.SetInt("CoinNum", 30);
@@ -40,14 +40,22 @@ public class PlayTests : SceneTest
         Assert.Equal("30", TextOf(P + "Top/CoinTxt"));
         Assert.Equal("100%", TextOf(P + "Top/InkImg/InkTxt"));
         Assert.False(Shown(P + "Top/DrawTimes"));
-        Lv.UsedInk(37.5f);
-        Assert.Equal("62%", TextOf(P + "Top/InkImg/InkTxt"));
-        Assert.Equal(0.625f, Ui(P + "Top/InkImg").GetComponent<Image>().fillAmount, 3);
-        Lv.UsedInk(80f);
+        Run("pointer ui");
+        Run("drag 300 900 700 1100");
+        Assert.Empty(Lv.lineRigidList);
+        Run("pointer scene");
+        Run("drag 300 900 700 1100");
+        Assert.Equal("76%", TextOf(P + "Top/InkImg/InkTxt"));
+        Assert.Equal(0.767f, Ui(P + "Top/InkImg").GetComponent<Image>().fillAmount, 3);
+        Assert.Single(Lv.lineRigidList);
+        Assert.False(Lv.ball.isKinematic);
+        Run("drag 0 0 1080 1920");
         Assert.Equal("0%", TextOf(P + "Top/InkImg/InkTxt"));
+        Run("drag 300 900 700 1100");
+        Assert.Equal(2, Lv.lineRigidList.Count);
     }
 
-    [Fact] // A draw-limit level shows its count and dialog instead of the ink bar; the out-of-draws tip lasts a second.
+    [Fact] // A draw-limit level shows its count and dialog instead of the ink bar; each line takes one; a press at none shows the out-of-draws tip for a second.
     public void DrawLimitLevel()
     {
         PlayerPrefs.SetInt("CurrentLevel", 2);
@@ -58,14 +66,17 @@ public class PlayTests : SceneTest
         Assert.True(Shown(P + "DrawTipsPanel") && Shown(P + "Top/DrawTimes"));
         Assert.False(Shown(P + "Top/InkImg"));
         Assert.Equal("x 3", TextOf(P + "Top/DrawTimes/Times"));
-        Levels.drawTimes = 0;
-        Game.playPanel.UpdateDrawTimes();
+        for (int i = 0; i < 3; i++) Run("drag 300 900 700 1100");
         Assert.Equal("x 0", TextOf(P + "Top/DrawTimes/Times"));
-        Game.playPanel.DisplayDrawLimitTip();
-        Wait(1.1f);
-        Assert.False(Shown(P + "DrawLimitTips"));
-        Game.playPanel.DisplayDrawLimitTip();
+        Assert.Equal("100%", TextOf(P + "Top/InkImg/InkTxt"));
+        Input.PressMouse(0);
+        Wait(0.9f);
         Assert.True(Shown(P + "DrawLimitTips"));
+        Wait(0.2f);
+        Assert.False(Shown(P + "DrawLimitTips"));
+        Input.ReleaseMouse(0);
+        Wait(0.1f);
+        Assert.Equal(3, Lv.lineRigidList.Count);
         Click(P + "DrawTipsPanel/Panel/PlayBtn");
         Assert.False(Shown(P + "DrawTipsPanel"));
         Click(P + "SkipBtn");

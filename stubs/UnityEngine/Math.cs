@@ -30,6 +30,7 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
         float SqrMag() { return x * x + y * y; }
+        public static float Distance(Vector2 a, Vector2 b) { return (float)Math.Sqrt((a - b).SqrMag()); }
         public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
         public override bool Equals(object obj) { return obj is Vector2 && Equals((Vector2)obj); }
         public override int GetHashCode() { return HashCode.Combine(x, y); }
