@@ -21,8 +21,8 @@ public abstract class BasePhysicsLine : MonoBehaviour
 
     protected abstract void EnableBallPhysics();
 
-    //能否把这个点加到线上
-    protected virtual bool CanAddPoint(Vector2 point)
+    //加点前调用（普通关卡在这里消耗颜料）；返回 false 时不加这个点
+    protected virtual bool UsePoint(Vector2 point)
     {
         return true;
     }
@@ -72,7 +72,7 @@ public abstract class BasePhysicsLine : MonoBehaviour
     {
         Vector3 point = GameFacade.Instance.mainCamera.ScreenToWorldPoint(Input.mousePosition);
         point.z = 0;
-        if (linePoints.Count > 0 && linePoints[linePoints.Count - 1] == (Vector2)point || !CanAddPoint(point))
+        if (linePoints.Count > 0 && linePoints[linePoints.Count - 1] == (Vector2)point || !UsePoint(point))
         {
             return;
         }

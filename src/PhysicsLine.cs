@@ -41,7 +41,7 @@ public class PhysicsLine : BasePhysicsLine
     }
 
     // 每段按长度消耗颜料，颜料用完后不再加点
-    protected override bool CanAddPoint(Vector2 point)
+    protected override bool UsePoint(Vector2 point)
     {
         if (level.LevelMng.isDrawLimit)
         {
