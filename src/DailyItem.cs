@@ -95,9 +95,9 @@ public class DailyItem : MonoBehaviour
                 num = 0;
                 break;
         }
-        // Runs on the panel so its coin counter animates. This requires DailyPanel.Awake to have
-        // set instance.
-        DailyPanel.instance.StartCoroutine(DailyPanel.instance.VideoCoinAnim(num));
+        // Runs on GameFacade, so closing the panel does not stop it before the coins are added.
+        // This requires DailyPanel.Awake to have set instance.
+        GameFCD.StartCoroutine(DailyPanel.instance.VideoCoinAnim(num));
         int progressIndex = PlayerPrefs.GetInt("DailyDayNum");
         progressIndex += 1;
         PlayerPrefs.SetInt("DailyDayNum", progressIndex);

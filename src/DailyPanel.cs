@@ -272,7 +272,7 @@ public class DailyPanel : MonoBehaviour
                 PlayerPrefs.SetString("DailyTimer3", "false");
                 TimeManager.Instance.Sec3 = false;
                 AdsManager.Event("zxjl1",string.Empty,string.Empty);
-                StartCoroutine(VideoCoinAnim(50));
+                GameFCD.StartCoroutine(VideoCoinAnim(50));
                 break;
             case 1:
                 if (PlayerPrefs.GetString("DailyTimer7") == "false" || TimeManager.Instance.gameTimer < 420)
@@ -283,7 +283,7 @@ public class DailyPanel : MonoBehaviour
                 PlayerPrefs.SetString("DailyTimer7", "false");
                 TimeManager.Instance.Sec7 = false;
                 AdsManager.Event("zxjl2", string.Empty, string.Empty);
-                StartCoroutine(VideoCoinAnim(100));
+                GameFCD.StartCoroutine(VideoCoinAnim(100));
                 break;
             case 2:
                 if (PlayerPrefs.GetString("DailyTimer15") == "false" || TimeManager.Instance.gameTimer < 900)
@@ -294,7 +294,7 @@ public class DailyPanel : MonoBehaviour
                 PlayerPrefs.SetString("DailyTimer15", "false");
                 TimeManager.Instance.Sec15 = false;
                 AdsManager.Event("zxjl3", string.Empty, string.Empty);
-                StartCoroutine(VideoCoinAnim(150));
+                GameFCD.StartCoroutine(VideoCoinAnim(150));
                 break;
             case 3:
                 if (PlayerPrefs.GetString("DailyTimer25") == "false" || TimeManager.Instance.gameTimer < 1500)
@@ -305,7 +305,7 @@ public class DailyPanel : MonoBehaviour
                 PlayerPrefs.SetString("DailyTimer25", "false");
                 TimeManager.Instance.Sec25 = false;
                 AdsManager.Event("zxjl4", string.Empty, string.Empty);
-                StartCoroutine(VideoCoinAnim(230));
+                GameFCD.StartCoroutine(VideoCoinAnim(230));
                 break;
         }
         // Saves once for whichever branch ran. The early returns change nothing, so they skip it.
@@ -315,7 +315,7 @@ public class DailyPanel : MonoBehaviour
     /// <summary>
     /// Shows the three "FreeCoins" children in turn, so that object needs at least three. The
     /// counter starts about 0.75 seconds after the call, and its target comes from coinNum at that
-    /// moment.
+    /// moment. Callers run it on GameFacade, so closing the panel does not stop the payment.
     /// </summary>
     public System.Collections.IEnumerator VideoCoinAnim(int num)
     {

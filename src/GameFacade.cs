@@ -143,10 +143,9 @@ public class GameFacade : MonoBehaviour
             coinNum = 0;
         }
 
-        // Compares only the day of the month, so any change of that number, including the same day
-        // in another month, counts as a new day; a missing "Day" key reads as "0" and always
-        // triggers the reset on first run.
-        if (!DateTime.Now.Day.ToString().Equals(PlayerPrefs.GetString("Day", "0")))
+        // Compares the whole date, so the same day of another month counts as a new day too; a
+        // missing "Day" key reads as "0" and always triggers the reset on first run.
+        if (!DateTime.Now.ToString("yyyy-MM-dd").Equals(PlayerPrefs.GetString("Day", "0")))
         {
             //刷新换肤
             TimeManager.Instance.SetTimerState(TimerName.ThemeTimer.ToString(), "true");
@@ -161,7 +160,7 @@ public class GameFacade : MonoBehaviour
             PlayerPrefs.SetFloat("GameTimerData", 0);
 
             //记录日期
-            PlayerPrefs.SetString("Day", DateTime.Now.Day.ToString());
+            PlayerPrefs.SetString("Day", DateTime.Now.ToString("yyyy-MM-dd"));
         }
 
         // Test builds override the saved coin count for this session only; nothing here writes

@@ -155,13 +155,12 @@ public class HitHeadBall : MonoBehaviour {
 
 			if (turnDirection) {
 				
-				// Zero trail time clears the trail, so no streak is drawn across the screen during
-				// the jump.
-				ballTrail.time = 0f;
-
 				rigid.MovePosition (ballPosition);
 
 				if (ballTrail != null) {
+					// Zero trail time clears the trail, so no streak is drawn across the screen
+					// during the jump.
+					ballTrail.time = 0f;
 					Vector3 tempVector3 = ballPosition;
 					StartCoroutine (TrailTurn (ballTrail, 0.3f, tempVector3));
 				}

@@ -373,7 +373,7 @@ public class MainPanel : BasePanel
         // away with no video.
         if (GameFCD.isTestPackage || !GameFCD.adsMng.isOpenAd || Application.platform == RuntimePlatform.WindowsEditor)
         {
-            StartCoroutine(VideoCoinAnim(200));
+            GameFCD.StartCoroutine(VideoCoinAnim(200));
             FreeCoinTimer();
             return;
         }
@@ -389,7 +389,7 @@ public class MainPanel : BasePanel
     {
         if (result)
         {
-            StartCoroutine(VideoCoinAnim(200));
+            GameFCD.StartCoroutine(VideoCoinAnim(200));
             AdsManager.Event("jlgg", string.Empty, string.Empty);
         }
         else
@@ -608,6 +608,7 @@ public class MainPanel : BasePanel
         GameFCD.SaveCoinData();
     }
 
+    // Run on GameFacade, so leaving the panel does not stop the payment.
     private IEnumerator VideoCoinAnim(int coinnum)
     {
         yield return new WaitForSeconds(0.5f);

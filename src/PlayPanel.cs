@@ -395,12 +395,15 @@ public class PlayPanel : BasePanel
     void HintBtnClick()
     {
         // A stored hint is used first, and the new count is saved at once so it survives a
-        // restart.
+        // restart. A hint already shown in this level is not paid again.
         if (GameFCD.hintNum > 0)
         {
-            GameFCD.hintNum--;
-            PlayerPrefs.SetInt("HINT", GameFCD.hintNum);
-            PlayerPrefs.Save();
+            if (LevelMng.currentLevelObj.GetComponent<Level>().isDisplayHint == false)
+            {
+                GameFCD.hintNum--;
+                PlayerPrefs.SetInt("HINT", GameFCD.hintNum);
+                PlayerPrefs.Save();
+            }
 
             // The video badge appears only when no hints are left and isShowBtn is true. It marks
             // that the next tap will request a rewarded video.

@@ -102,7 +102,7 @@ public class ShopCoinPanel : MonoBehaviour {
         // Test packages, disabled ads and the Windows editor grant the 200 coins directly with no
         // video.
         if (GameFCD.isTestPackage || !GameFCD.adsMng.isOpenAd || Application.platform == RuntimePlatform.WindowsEditor) {
-            StartCoroutine(VideoCoinAnim(200));
+            GameFCD.StartCoroutine(VideoCoinAnim(200));
             FreeCoinTimer();
         } else {
             GameFCD.adsMng.ShowIncent(VideoBtnCallBackIncent);
@@ -116,7 +116,7 @@ public class ShopCoinPanel : MonoBehaviour {
     /// </summary>
     private void VideoBtnCallBackIncent(bool result) {
         if (result) {
-            StartCoroutine(VideoCoinAnim(200));
+            GameFCD.StartCoroutine(VideoCoinAnim(200));
             AdsManager.Event("jbjl", string.Empty, string.Empty);
         } else {
             TJSDKBase.Instance.ShowToast("暂无视频");
@@ -125,7 +125,8 @@ public class ShopCoinPanel : MonoBehaviour {
 
     /// <summary>
     /// Staggers the three coin visuals, then adds coinnum to the current total and pushes it to
-    /// every coin display before saving.
+    /// every coin display before saving. Callers run it on GameFacade, so closing the panel does
+    /// not stop the payment.
     /// </summary>
     System.Collections.IEnumerator VideoCoinAnim(int coinnum) {
         yield return new WaitForSeconds(0.5f);

@@ -72,14 +72,17 @@ public static class TJCfg {
             // they wait for a later call. Exceptions are logged so one failure does not stop the
             // rest.
             if (config || apis.Length < 1) {
-                foreach (var item in waitForDataList) {
+                // Run from a copy, cleared first, so an action that calls WaitForData again
+                // neither changes the list being run nor runs an action twice.
+                var actions = waitForDataList.ToArray();
+                waitForDataList.Clear();
+                foreach (var item in actions) {
                     try {
                         item();
                     } catch (Exception e) {
                         Debug.LogException(e);
                     }
                 }
-                waitForDataList.Clear();
             }
         }
     }

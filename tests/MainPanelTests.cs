@@ -72,7 +72,7 @@ public class MainPanelTests : SceneTest
         return int.Parse(t[0]) * 60 + int.Parse(t[1]);
     }
 
-    // With ads off the gift pays 200 at once; the saved one-minute cooldown blocks clicks, even after a restart.
+    // With ads off the gift pays 200 at once, even if the panel is left at once; the saved one-minute cooldown blocks clicks, even after a restart.
     [Fact]
     public void FreeCoinGiftPaysThenCoolsDownForOneMinute()
     {
@@ -107,7 +107,8 @@ public class MainPanelTests : SceneTest
         Click("PlayPanel/Top/PauseBtn");
         Click("PlayPanel/PausePanel/Panel/HomeBtn");
         Assert.Equal("", TextOf("MainPanel/Top/GiftBtn/timer"));
-        Click("MainPanel/Top/GiftBtn");
+        RunAtOnce("click MainPanel/Top/GiftBtn");
+        Click("MainPanel/PlayBtn");
         Assert.Equal(600, PlayerPrefs.GetInt("CoinNum"));
     }
 
@@ -192,7 +193,7 @@ public class MainPanelTests : SceneTest
         return "MainPanel/DailyPanel/BG/Day/" + Host.Clean(Ui("MainPanel/DailyPanel/BG/Day").transform.GetChild(i).name) + "/";
     }
 
-    // Each new day opens the check-in on the next day, paid once by the day item or OK; the streak wraps after seven.
+    // Each new day opens the check-in on the next day, paid once by the day item or OK, even if closed at once; the streak wraps after seven.
     [Fact]
     public void DailyCheckInPaysTheNextDayOnceADay()
     {
@@ -207,14 +208,13 @@ public class MainPanelTests : SceneTest
             for (int i = 0; i < 7; i++) Assert.Equal(i == d % 7, Ui(Day(i) + "selec").activeSelf);
             Assert.Equal(coins, Game.coinNum);
             string claim = d % 2 == 0 ? Day(d % 7) + "bg" : "MainPanel/DailyPanel/BG/OK";
-            Click(claim);
-            Run("click " + claim);
-            Run("click " + Day(d % 7) + "bg");
+            RunAtOnce("click " + claim);
+            RunAtOnce("click " + claim);
+            RunAtOnce("click " + Day(d % 7) + "bg");
+            Click("MainPanel/DailyPanel/BG/BackBtn");
             Assert.Equal(coins + pay[d], Game.coinNum);
             Assert.True(Ui(Day(d % 7) + "mask").activeSelf);
             Assert.Equal(d % 7 + 1, PlayerPrefs.GetInt("DailyDayNum"));
-
-            Click("MainPanel/DailyPanel/BG/BackBtn");
             Assert.Equal(Game.coinNum.ToString(), TextOf("MainPanel/Top/CoinTxt"));
             if (d == 0) Assert.Equal(new[] { TJAds.Type.normal }, ads.shown);
             Click("MainPanel/Bottom/DailyBtn");
@@ -230,7 +230,7 @@ public class MainPanelTests : SceneTest
         }
     }
 
-    // The play-time rewards pay 50/100/150/230 once each, from 3/7/15/25 minutes; the time shows as mm:ss.
+    // The play-time rewards pay 50/100/150/230 once each, from 3/7/15/25 minutes, even if closed at once; the time shows as mm:ss.
     [Fact]
     public void PlayTimeRewardsPayOnceEach()
     {
@@ -249,8 +249,10 @@ public class MainPanelTests : SceneTest
             Click(btn);
             Assert.Equal(coins, Game.coinNum);
             TimeManager.Instance.gameTimer = minutes[i] * 60;
-            Click(btn);
-            Click(btn);
+            RunAtOnce("click " + btn);
+            RunAtOnce("click " + btn);
+            Click("MainPanel/DailyPanel/BG/BackBtn");
+            Click("MainPanel/Bottom/DailyBtn");
             Assert.Equal(coins + pay[i], Game.coinNum);
             Assert.Equal("false", PlayerPrefs.GetString("DailyTimer" + minutes[i]));
         }

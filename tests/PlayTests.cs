@@ -84,7 +84,7 @@ public class PlayTests : SceneTest
         Assert.False(Shown(P + "Top/DrawTimes"));
     }
 
-    [Theory] // Stored hints go first and are saved; the video badge shows at none left only while ads may show; a shown hint comes back after a replay with the skip button.
+    [Theory] // Stored hints go first and are saved, not for a hint already shown; the video badge shows at none left only while ads may show; a shown hint comes back after a replay with the skip button.
     [InlineData(true)]
     [InlineData(false)]
     public void StoredHints(bool ads)
@@ -96,6 +96,9 @@ public class PlayTests : SceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("HINT"));
         Assert.True(Levels.currentLevelHintLines[0].activeSelf);
         Assert.False(badge.activeSelf);
+        Click(P + "Top/HintBtn");
+        Assert.Equal(1, PlayerPrefs.GetInt("HINT"));
+        Click(P + "SkipBtn");
         Click(P + "Top/HintBtn");
         Assert.Equal(0, PlayerPrefs.GetInt("HINT"));
         Assert.Equal(ads, badge.activeSelf);

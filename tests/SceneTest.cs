@@ -81,6 +81,21 @@ public abstract class SceneTest : IDisposable
         Assert.DoesNotContain("error", printed);
     }
 
+    /// <summary>Runs one host command with no frames after, so the next one comes at once.</summary>
+    protected static void RunAtOnce(string command)
+    {
+        float settle = Host.SettleSeconds;
+        Host.SettleSeconds = 0f;
+        try
+        {
+            Run(command);
+        }
+        finally
+        {
+            Host.SettleSeconds = settle;
+        }
+    }
+
     protected static void Wait(float seconds)
     {
         Host.Step(seconds);

@@ -163,13 +163,14 @@ public class ShopTests : SceneTest
         Assert.Equal("UsingImg", State(T + "Sky"));
     }
 
-    [Fact] // The shop's free coins: +200 shown and saved, then a one-minute cooldown, kept over a restart, that ignores clicks.
+    [Fact] // The shop's free coins: +200 shown and saved, even if closed at once, then a one-minute cooldown, kept over a restart, that ignores clicks.
     public void ShopFreeCoins()
     {
         const string V = "ShopPanel/ShopCoinPanel/Panel1/VideoBtn";
         Shop();
         Click("ShopPanel/Top/CoinBtn");
-        Click(V);
+        RunAtOnce("click " + V);
+        Click("ShopPanel/ShopCoinPanel/Panel1/CloseBtn");
         Assert.Equal("200", TextOf("ShopPanel/Top/CoinTxt"));
         Assert.Equal("200", TextOf("MainPanel/Top/CoinTxt"));
         Assert.Equal(200, PlayerPrefs.GetInt("CoinNum"));
@@ -213,7 +214,7 @@ public class ShopTests : SceneTest
     [Fact] // The 3/7/15/25-minute flags rise with play time, each only while its daily reward is unclaimed.
     public void PlayTimeFlags()
     {
-        PlayerPrefs.SetString("Day", DateTime.Now.Day.ToString());
+        PlayerPrefs.SetString("Day", DateTime.Now.ToString("yyyy-MM-dd"));
         PlayerPrefs.SetString("DailyTimer3", "true");
         PlayerPrefs.SetString("DailyTimer7", "false");
         PlayerPrefs.SetString("DailyTimer15", "true");

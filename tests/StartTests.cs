@@ -36,9 +36,9 @@ public class StartTests : SceneTest
     [InlineData(false)]
     public void ANewDayResetsTheDailyFlagsAndTrialTimers(bool newDay)
     {
-        string today = DateTime.Now.Day.ToString();
+        string today = DateTime.Now.ToString("yyyy-MM-dd");
         string[] flags = { "DailyPanel", "DailyTimer3", "DailyTimer7", "DailyTimer15", "DailyTimer25", "ThemeTimer", "BallTimer" };
-        PlayerPrefs.SetString("Day", newDay ? (DateTime.Now.Day % 28 + 1).ToString() : today);
+        PlayerPrefs.SetString("Day", newDay ? DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") : today);
         foreach (string f in flags) PlayerPrefs.SetString(f, "false");
         PlayerPrefs.SetFloat("GameTimerData", 500f);
         PlayerPrefs.Save();
