@@ -465,7 +465,7 @@ public class PassPanel : BasePanel
 
             if (coinActive != 0)
             {
-                StartCoroutine(CoinAnim(coinActive));
+                GameFCD.StartCoroutine(CoinAnim(coinActive));
             }
         }
         else
@@ -514,7 +514,7 @@ public class PassPanel : BasePanel
 
                 coinTxt.gameObject.SetActive(true);
 
-                StartCoroutine(CoinAnim(coinActive));
+                GameFCD.StartCoroutine(CoinAnim(coinActive));
             }
         }
     }
@@ -529,7 +529,8 @@ public class PassPanel : BasePanel
     /// <summary>
     /// The coin total is raised at once, but the counter and sound start after 1.5 s so they line
     /// up with the star animation. Several runs can overlap: each one captures coinNum when it
-    /// starts, so a later run counts from a total that already includes the earlier one.
+    /// starts, so a later run counts from a total that already includes the earlier one. It runs
+    /// on GameFacade, so leaving the panel during the delay does not stop the payment.
     /// </summary>
     private IEnumerator CoinAnim(int coin)
     {
@@ -713,7 +714,7 @@ public class PassPanel : BasePanel
         {
             Debug.Log("成就前金币 : " + GameFCD.coinNum);
 
-            StartCoroutine(CoinAnim(300));
+            GameFCD.StartCoroutine(CoinAnim(300));
             Debug.Log("成就后金币 : " + GameFCD.coinNum + "存储金币数 : " + PlayerPrefs.GetInt("CoinNum") + "成就完成增加 : " + 300 + "金币");
 
             PlayerPrefs.SetInt("starAch15", 0);
@@ -721,44 +722,44 @@ public class PassPanel : BasePanel
         }
         else if (starAll >= 40 && !PlayerPrefs.HasKey("starAch40"))
         {
-            StartCoroutine(CoinAnim(500));
+            GameFCD.StartCoroutine(CoinAnim(500));
             Debug.Log("成就完成增加 : " + 500 + "金币");
             PlayerPrefs.SetInt("starAch40", 0);
             AdsManager.Event("tz7", string.Empty, string.Empty);
         }
         else if (starAll >= 70 && !PlayerPrefs.HasKey("starAch70"))
         {
-            StartCoroutine(CoinAnim(800));
+            GameFCD.StartCoroutine(CoinAnim(800));
             PlayerPrefs.SetInt("starAch70", 0);
             AdsManager.Event("tz8", string.Empty, string.Empty);
         }
         else if (starAll >= 100 && !PlayerPrefs.HasKey("starAch100"))
         {
-            StartCoroutine(CoinAnim(1000));
+            GameFCD.StartCoroutine(CoinAnim(1000));
             PlayerPrefs.SetInt("starAch100", 0);
             AdsManager.Event("tz9", string.Empty, string.Empty);
         }
         else if (starAll >= 150 && !PlayerPrefs.HasKey("starAch150"))
         {
-            StartCoroutine(CoinAnim(1500));
+            GameFCD.StartCoroutine(CoinAnim(1500));
             PlayerPrefs.SetInt("starAch150", 0);
             AdsManager.Event("tz10", string.Empty, string.Empty);
         }
         else if (starAll >= 200 && !PlayerPrefs.HasKey("starAch200"))
         {
-            StartCoroutine(CoinAnim(2000));
+            GameFCD.StartCoroutine(CoinAnim(2000));
             PlayerPrefs.SetInt("starAch200", 0);
             AdsManager.Event("tz11", string.Empty, string.Empty);
         }
         else if (starAll >= 300 && !PlayerPrefs.HasKey("starAch300"))
         {
-            StartCoroutine(CoinAnim(4000));
+            GameFCD.StartCoroutine(CoinAnim(4000));
             PlayerPrefs.SetInt("starAch300", 0);
             AdsManager.Event("tz12", string.Empty, string.Empty);
         }
         else if (starAll >= 600 && !PlayerPrefs.HasKey("starAch600"))
         {
-            StartCoroutine(CoinAnim(8000));
+            GameFCD.StartCoroutine(CoinAnim(8000));
             PlayerPrefs.SetInt("starAch600", 0);
             AdsManager.Event("tz13", string.Empty, string.Empty);
         }

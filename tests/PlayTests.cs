@@ -243,6 +243,17 @@ public class PlayTests : SceneTest
         Assert.True(Shown(S + "Bg/NextBtn"));
     }
 
+    [Fact] // Back as soon as the pass panel takes input still pays, shows and saves the coins.
+    public void BackAtOncePays()
+    {
+        Play();
+        RunAtOnce("hit Level (1)/Ball Target");
+        Wait(1f);
+        Click(S + "Top/BackBtn");
+        Assert.Equal(24, Coins);
+        Assert.Equal("24", TextOf("LevelsPanel/Top/CoinTxt"));
+    }
+
     [Theory] // Stars from the ink left (<=35 one, <=65 two, else three); a first clear pays 10/15/24, doubled in double-reward time.
     [InlineData(65f, 1, false, 10)]
     [InlineData(35f, 2, true, 30)]
