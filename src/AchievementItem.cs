@@ -53,11 +53,9 @@ public class AchievementItem : MonoBehaviour
             if (name == "成就5")
             {
                 infoImage.transform.GetChild(0).gameObject.SetActive(true);
-                infoImage.transform.GetChild(0).gameObject.SetActive(true);
             }
             else
             {
-                infoImage.transform.GetChild(0).gameObject.SetActive(false);
                 infoImage.transform.GetChild(0).gameObject.SetActive(false);
             }
         }

@@ -57,7 +57,7 @@ public class AchievementPanel : MonoBehaviour
 
     private void Awake()
     {
-        itemTran = transform.Find("Rect/Content/ItemRect").GetComponent<Transform>();
+        itemTran = transform.Find("Rect/Content/ItemRect");
         cancelBtn = transform.Find("Top/BackBtn").GetComponent<Button>();
         coinText = transform.Find("Top/CoinTxt (1)").GetComponent<Text>();
 
@@ -260,7 +260,7 @@ public class AchievementPanel : MonoBehaviour
             }
             else
             {
-                float iniStar = float.Parse(PlayerPrefs.GetInt("starAll").ToString());
+                float iniStar = PlayerPrefs.GetInt("starAll");
                 // Chapter achievements have no partial progress: the bar is either empty or full.
                 if (i <= 4)
                 {
@@ -276,7 +276,7 @@ public class AchievementPanel : MonoBehaviour
                 {
                     // Partial star progress, for example 25 stars toward 40 gives 0.625 and
                     // "25/40".
-                    sliderF = iniStar / float.Parse(starNum[i - 5].ToString());
+                    sliderF = iniStar / starNum[i - 5];
                     sliderStr = PlayerPrefs.GetInt("starAll") + "/" + starNum[i - 5];
                 }
             }

@@ -70,7 +70,7 @@ public class AdsManager : MonoBehaviour {
 	void Start(){
 
 		// Moves the icon's parent to the last sibling so it draws above its siblings.
-		hutuiImg.transform.parent.transform.SetSiblingIndex (hutuiImg.transform.parent.parent.transform.childCount - 1);
+		hutuiImg.transform.parent.SetSiblingIndex (hutuiImg.transform.parent.parent.childCount - 1);
 
 		// The listed channels skip the delayed check. Other channels, after one realtime second,
 		// keep ads only if TJCfg.adOpen is also set.

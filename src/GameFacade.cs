@@ -115,18 +115,18 @@ public class GameFacade : MonoBehaviour
         // Reference height scales 1920 by how much taller the screen is than 16:9 (1.77778); e.g.
         // a 1080x2340 screen gives cc 2.1667 and h ≈ 2340, so the 1080-wide reference keeps its
         // width and grows in height.
-        float cc = ((float)Screen.height * 1.0f) / (float)Screen.width;
-        float h = 1920f * ((cc / c));
+        float cc = (float)Screen.height / Screen.width;
+        float h = 1920f * (cc / c);
 
         canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080f, h);
 
         #region 相机适配
-        float real_ratio_camera = (float)Screen.width * 1.0f / (float)Screen.height;
-        float orthSize = mainCamera.GetComponent<Camera>().orthographicSize;
+        float real_ratio_camera = (float)Screen.width / Screen.height;
+        float orthSize = mainCamera.orthographicSize;
         // 0.5625 is 9:16; a narrower screen gets a larger orthographic size so the same world
         // width stays visible. E.g. size 5 at 1080x2340 (ratio 0.4615) becomes about 6.09.
         float tarSize = orthSize * (0.5625f / real_ratio_camera);
-        mainCamera.GetComponent<Camera>().orthographicSize = tarSize;
+        mainCamera.orthographicSize = tarSize;
 
         // Half-extents of the visible world area: x is half-width, y is half-height, both from the
         // adjusted size.

@@ -161,8 +161,7 @@ public class HitHeadBall : MonoBehaviour {
 					// Zero trail time clears the trail, so no streak is drawn across the screen
 					// during the jump.
 					ballTrail.time = 0f;
-					Vector3 tempVector3 = ballPosition;
-					StartCoroutine (TrailTurn (ballTrail, 0.3f, tempVector3));
+					StartCoroutine (TrailTurn (ballTrail, 0.3f, ballPosition));
 				}
 
 			}

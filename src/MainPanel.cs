@@ -94,10 +94,10 @@ public class MainPanel : BasePanel
     void Awake()
     {
         //父级面板
-        settingPanel = transform.Find("SettingPanel").transform;
-        redeemPanel = transform.Find("RedeemPanel").transform;
-        redeemWindow = transform.Find("RedeemPanel/Panel1").transform;
-        redeemGetWindow = transform.Find("RedeemPanel/Panel2").transform;
+        settingPanel = transform.Find("SettingPanel");
+        redeemPanel = transform.Find("RedeemPanel");
+        redeemWindow = transform.Find("RedeemPanel/Panel1");
+        redeemGetWindow = transform.Find("RedeemPanel/Panel2");
         //获取button组件
         settingBtn = transform.Find("Bottom/SettingBtn").GetComponent<Button>();
         shopBtn = transform.Find("Bottom/SkinBtn").GetComponent<Button>();
@@ -335,7 +335,6 @@ public class MainPanel : BasePanel
         GameFCD.PlayNorAudioByName("AudioClip/Button");
         transform.Find("DailyPanel").gameObject.SetActive(true);
         coinTxt.gameObject.SetActive(false);
-        transform.Find("DailyPanel/BG").DOKill();
         transform.Find("DailyPanel/BG").DOKill();
         transform.Find("DailyPanel/BG").localScale = Vector3.one * 0.6f;
         transform.Find("DailyPanel/BG").DOScale(Vector3.one, 0.4f).SetEase(Ease.Linear);

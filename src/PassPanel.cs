@@ -69,7 +69,7 @@ public class PassPanel : BasePanel
     int videoRewardType;
     private void Awake()
     {
-        luckPanel = transform.Find("LuckPanel").transform;
+        luckPanel = transform.Find("LuckPanel");
 
         backBtn = transform.Find("Top/BackBtn").GetComponent<Button>();
         replayBtn = transform.Find("Top/ReplayBtn").GetComponent<Button>();
@@ -83,9 +83,9 @@ public class PassPanel : BasePanel
         topCoinTxt = transform.Find("Top/CoinTxt").GetComponent<Text>();
         coinTxt = transform.Find("Bg/CoinTxt").GetComponent<Text>();
         coinRewardDouble = transform.Find("Bg/CoinTxt/RewardImg").GetComponent<Image>();
-        videoCoin = videoBtn.transform.Find("CoinImg").transform;
-        videoRewardBox = videoBtn.transform.Find("RewardBox").transform;
-        videoRewardCircle = videoBtn.transform.Find("RewardCircle").transform;
+        videoCoin = videoBtn.transform.Find("CoinImg");
+        videoRewardBox = videoBtn.transform.Find("RewardBox");
+        videoRewardCircle = videoBtn.transform.Find("RewardCircle");
 
         backBtn.onClick.AddListener(BackBtnClick);
 
@@ -226,7 +226,7 @@ public class PassPanel : BasePanel
         }).OnComplete(() =>
         {
             topCoinTxt.text = expectCoin.ToString();
-        }); ;
+        });
 
         GameFCD.PlayNorAudioByName("AudioClip/Coin");
 

@@ -72,8 +72,6 @@ public class PlayPanel : BasePanel
     //提示小手
     private Tweener hintHandTweener;
     
-    public PlayPanel() { }
-
     /// <summary>
     /// These three accessors look up their singleton on first use and reuse it after that.
     /// </summary>
@@ -114,10 +112,10 @@ public class PlayPanel : BasePanel
     }
     private void Awake()
     {
-        pausePanel = transform.Find("PausePanel").transform;
-        commentPanel = transform.Find("CommentPanel").transform;
-        drawLimitPanel = transform.Find("DrawTipsPanel").transform;
-        drawLimitTip = transform.Find("DrawLimitTips").transform;
+        pausePanel = transform.Find("PausePanel");
+        commentPanel = transform.Find("CommentPanel");
+        drawLimitPanel = transform.Find("DrawTipsPanel");
+        drawLimitTip = transform.Find("DrawLimitTips");
         pauseBtn = transform.Find("Top/PauseBtn").GetComponent<Button>();
         shopBtn = transform.Find("Top/SkinBtn").GetComponent<Button>();
         hintBtn = transform.Find("Top/HintBtn").GetComponent<Button>();
@@ -129,8 +127,8 @@ public class PlayPanel : BasePanel
         inkTxt = transform.Find("Top/InkImg/InkTxt").GetComponent<Text>();
         coinTxt = transform.Find("Top/CoinTxt").GetComponent<Text>();
         levelTxt = transform.Find("LevelNumTxt").GetComponent<Text>();
-        hintHand = transform.Find("Top/HintHand").transform;
-        drawTimes = transform.Find("Top/DrawTimes").transform;
+        hintHand = transform.Find("Top/HintHand");
+        drawTimes = transform.Find("Top/DrawTimes");
 
         levelsBtn = transform.Find("PausePanel/Panel/LevelsBtn").GetComponent<Button>();
         pauseReplayBtn = transform.Find("PausePanel/Panel/ReplayBtn").GetComponent<Button>();
@@ -736,7 +734,7 @@ public class PlayPanel : BasePanel
         // fire in one run, one after the other. Each stage is saved so it is announced only once.
         if (LevelManager.HIGHEST_LEVEL > 100 && GameFCD.mainPanel.isOpenChallenge == 0)
         {
-            GameFCD.mainPanel.isOpenChallenge = 1; ;
+            GameFCD.mainPanel.isOpenChallenge = 1;
             PlayerPrefs.SetInt("IsOpenChallenge", 1);
             PlayerPrefs.Save();
             GameFCD.mainPanel.SetChallengeBtnIcon(LevelMng.challengeSprites[0], "挑战 " +LevelMng.ChallengeCurLevel1,true);

@@ -138,7 +138,6 @@ public class ShopCoinPanel : MonoBehaviour {
         this.transform.Find("Panel1/FreeCoins").GetChild(2).gameObject.SetActive(true);
         this.videoBtn.transform.Find("FreeTimer").gameObject.SetActive(true);
         int coin = GameFacade.Instance.coinNum + coinnum;
-        var tempCoin = GameFacade.Instance.coinNum;
         this.GameFCD.shopPanel.UpdateCoins(coin);
         GameFCD.UpdateCoins(coin);
         GameFCD.passPanel.UpdateCoins(coin);
