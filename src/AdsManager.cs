@@ -89,7 +89,7 @@ public class AdsManager : MonoBehaviour {
 
 			break;
 		default:
-			StartCoroutine (WaitLoca ());
+			StartCoroutine (WaitForAdConfig ());
 
 			break;
 		}
@@ -99,7 +99,7 @@ public class AdsManager : MonoBehaviour {
 
 	}
 
-	IEnumerator WaitLoca(){
+	IEnumerator WaitForAdConfig(){
 
 		yield return new WaitForSecondsRealtime (1f);
 		if (TJCfg.adOpen && isOpenAd) {
@@ -249,8 +249,7 @@ public class AdsManager : MonoBehaviour {
 	/// <param name="codeStr">Code string.</param>
 	public bool RedeemCode(string codeStr){
 
-		int codeHead;
-		int codeCpde;
+		int codeNum;
 
 		//检测兑换码是否合法
 		if (codeStr.Length != 11) {
@@ -258,22 +257,20 @@ public class AdsManager : MonoBehaviour {
 			return false;
 		} 
 
-		string spiltHead = codeStr.Substring (0, 5);
+		string codeHead = codeStr.Substring (0, 5);
 		string codeTail = codeStr.Substring (5, 6);
 
 
 		// The tail must parse as an int, and the range checks then reject 0 and negatives.
-		if(!int.TryParse(codeTail,out codeHead)){
+		if(!int.TryParse(codeTail,out codeNum)){
 			
 			return false;
 		}
 
-		codeCpde = int.Parse (codeTail);
-
-		if (spiltHead == "ANHXX") {
+		if (codeHead == "ANHXX") {
 			
 			// Each group pays once and only within its own number range.
-			if (codeCpde >= 1 && codeCpde <= 30000 && redeemType[0] == "n") {
+			if (codeNum >= 1 && codeNum <= 30000 && redeemType[0] == "n") {
 				GameFacade.Instance.RedeemGift (Reward.coin, 500);
 				redeemType [0] = "y";
 
@@ -284,9 +281,9 @@ public class AdsManager : MonoBehaviour {
 				return true;
 			}
 
-		} else if (spiltHead == "BNHXX") {
+		} else if (codeHead == "BNHXX") {
 
-			if (codeCpde >= 1 && codeCpde <= 500000 && redeemType[1] == "n") {
+			if (codeNum >= 1 && codeNum <= 500000 && redeemType[1] == "n") {
 				GameFacade.Instance.RedeemGift (Reward.coin, 300);
 				redeemType [1] = "y";
 
@@ -295,9 +292,9 @@ public class AdsManager : MonoBehaviour {
 				return true;
 			}
 
-		} else if (spiltHead == "CNHXX") {
+		} else if (codeHead == "CNHXX") {
 
-			if (codeCpde >= 1 && codeCpde <= 50000 && redeemType[2] == "n") {
+			if (codeNum >= 1 && codeNum <= 50000 && redeemType[2] == "n") {
 				GameFacade.Instance.RedeemGift (Reward.Ticket, 4);
 				redeemType [2] = "y";
 

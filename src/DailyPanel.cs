@@ -95,7 +95,7 @@ public class DailyPanel : MonoBehaviour
             if (dailyTime >= 2.5f)
             {
                 dailyTime = 0;
-                AnimationTim();
+                AnimationTimerIcons();
             }
         }
         // Shown as mm:ss, and minutes are not capped at 59. For example, 754 seconds reads
@@ -164,7 +164,7 @@ public class DailyPanel : MonoBehaviour
             dailyItems[i].Init(progressIndex, isGeted, isCanInp, current);
         }
     }
-    private void AnimationTim()
+    private void AnimationTimerIcons()
     {
         if (TimeManager.Instance.Sec3)
         {

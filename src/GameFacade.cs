@@ -234,7 +234,7 @@ public class GameFacade : MonoBehaviour
             case "lenovo":
                 break;
             default:
-                StartCoroutine(WaitLoca());
+                StartCoroutine(WaitForAdConfig());
                 break;
         }
 
@@ -242,7 +242,7 @@ public class GameFacade : MonoBehaviour
 
 
     }
-    IEnumerator WaitLoca()
+    IEnumerator WaitForAdConfig()
     {
         // Realtime wait, so it still ends while Time.timeScale is 0.
         yield return new WaitForSecondsRealtime(1f);
@@ -274,13 +274,13 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 摄像机镜头推移
     /// </summary>
-    /// <param name="starpos">起始位置</param>
-    /// <param name="endpos">终点位置</param>
+    /// <param name="startPos">起始位置</param>
+    /// <param name="endPos">终点位置</param>
     /// <param name="time">过渡时间</param>
-    public void CameraAnim(Vector2 starpos, Vector2 endpos, float time)
+    public void CameraAnim(Vector2 startPos, Vector2 endPos, float time)
     {
-        mainCamera.transform.position = starpos;
-        mainCamera.transform.DOMove(endpos, time);
+        mainCamera.transform.position = startPos;
+        mainCamera.transform.DOMove(endPos, time);
     }
 
 
@@ -364,7 +364,7 @@ public class GameFacade : MonoBehaviour
         });
     }
     /// <summary>
-    /// 更新脸料
+    /// 更新颜料
     /// </summary>
     /// <param name="usedInk"></param>
     public void UpdateInk(float usedInk)
@@ -373,7 +373,7 @@ public class GameFacade : MonoBehaviour
     }
 
     /// <summary>
-    /// 获取脸料
+    /// 获取颜料
     /// </summary>
     /// <returns></returns>
     public int GetInk()

@@ -175,12 +175,12 @@ public class HitHeadBall : MonoBehaviour {
 	/// </summary>
 	IEnumerator TrailTurn(TrailRenderer trail,float time,Vector3 pos){
 
-		bool isAreive = this.transform.position.x > 0 ? true : false;
-		bool isAraive2 = isAreive;
+		bool startedRight = this.transform.position.x > 0;
+		bool isRight = startedRight;
 		while (true) {
 
-			isAraive2 = this.transform.position.x > 0 ? true : false;
-			if (isAraive2 != isAreive) {
+			isRight = this.transform.position.x > 0;
+			if (isRight != startedRight) {
 
 				trail.time = time;
 				break;

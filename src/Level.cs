@@ -117,7 +117,7 @@ public class Level : MonoBehaviour
         }
     }
     /// <summary>
-    /// 脸料使用情况 负数表示增加，正数表示减少
+    /// 颜料使用情况 负数表示增加，正数表示减少
     /// </summary>
     /// <param name="inkLength"></param>
     public void UsedInk(float inkLength)
@@ -126,7 +126,7 @@ public class Level : MonoBehaviour
     }
 
     /// <summary>
-    /// 获取脸料
+    /// 获取颜料
     /// </summary>
     /// <returns></returns>
     public int GetInk()

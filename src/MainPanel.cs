@@ -87,7 +87,7 @@ public class MainPanel : BasePanel
     private Transform redeemGetWindow;                  //领取反馈面板
     private Image redeemTip;                            //无效兑换码提示
     private InputField redeemInput;                     //兑换码输入框
-    private Button redeemComitBtn;                      //提交按钮
+    private Button redeemSubmitBtn;                     //提交按钮
     private Button redeemCloseBtn;                      //关闭按钮
     private Button redeemSureBtn;                       //确认按钮
 
@@ -119,10 +119,10 @@ public class MainPanel : BasePanel
 
         redeemTip = transform.Find("RedeemPanel/Tip").GetComponent<Image>();
         redeemInput = transform.Find("RedeemPanel/Panel1/InputField").GetComponent<InputField>();
-        redeemComitBtn = transform.Find("RedeemPanel/Panel1/SubmitBtn").GetComponent<Button>();
+        redeemSubmitBtn = transform.Find("RedeemPanel/Panel1/SubmitBtn").GetComponent<Button>();
         redeemCloseBtn = transform.Find("RedeemPanel/Panel1/CloseBtn").GetComponent<Button>();
         redeemSureBtn = transform.Find("RedeemPanel/Panel2/SureBtn").GetComponent<Button>();
-        redeemComitBtn.onClick.AddListener(RedeemComitBtnClick);
+        redeemSubmitBtn.onClick.AddListener(RedeemSubmitBtnClick);
         redeemCloseBtn.onClick.AddListener(RedeemCloseBtnClick);
         redeemSureBtn.onClick.AddListener(RedeemSureBtnClick);
 
@@ -504,7 +504,7 @@ public class MainPanel : BasePanel
         coinTxt.text = num.ToString();
     }
 
-    private void RedeemComitBtnClick()
+    private void RedeemSubmitBtnClick()
     {
         GameFCD.PlayNorAudioByName("AudioClip/Button");
         if (redeemInput.text != string.Empty)

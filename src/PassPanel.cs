@@ -251,7 +251,7 @@ public class PassPanel : BasePanel
     {
         topCoinTxt.text = num.ToString();
     }
-    int indexx = 0;
+    int passCount = 0;
 
     /// <summary>
     /// Star thresholds use the ink left. Up to 35 gives 1 star, up to 65 gives 2, above that gives
@@ -272,7 +272,7 @@ public class PassPanel : BasePanel
         // the star and coin animations.
         nextBtn.gameObject.SetActive(false);
 
-        indexx++;
+        passCount++;
 
         // The video offer appears only when ads are on. On the "vivo" channel it also needs
         // TJCfg.adOpen. VideoBtnClick uses the reverse of this check to grant the reward without a
@@ -305,12 +305,12 @@ public class PassPanel : BasePanel
 
         StartCoroutine(NextBtnActive());
 
-        // Progress is saved before LevelMng.GamePass runs, because SavePassData and SkinAck both
-        // read CurrentLevel. The level name sent to LevelFinish also uses the value after
-        // GamePass.
+        // Progress is saved before LevelMng.GamePass runs, because SavePassData and
+        // SkinAchievement both read CurrentLevel. The level name sent to LevelFinish also uses the
+        // value after GamePass.
         SavePassData(starNum);
 
-        SkinAck();
+        SkinAchievement();
 
         LevelMng.GamePass();
         AdsManager.LevelFinish("level." + LevelMng.CurrentLevel);
@@ -321,7 +321,7 @@ public class PassPanel : BasePanel
     /// <summary>
     /// 皮肤成就
     /// </summary>
-    private void SkinAck()
+    private void SkinAchievement()
     {
         int currentLevel = LevelMng.CurrentLevel;
 
@@ -616,11 +616,11 @@ public class PassPanel : BasePanel
         }
     }
 
-    private void RewardActive(bool a, bool b, bool c)
+    private void RewardActive(bool coin, bool box, bool circle)
     {
-        videoCoin.gameObject.SetActive(a);
-        videoRewardBox.gameObject.SetActive(b);
-        videoRewardCircle.gameObject.SetActive(c);
+        videoCoin.gameObject.SetActive(coin);
+        videoRewardBox.gameObject.SetActive(box);
+        videoRewardCircle.gameObject.SetActive(circle);
     }
 
     /// <summary>
@@ -656,26 +656,26 @@ public class PassPanel : BasePanel
     {
         int chapterID = 1;
 
-        int levelUp = LevelMng.CurrentLevel;
+        int currentLevel = LevelMng.CurrentLevel;
 
-        int levelDown;
+        int levelIndex;
 
-        if (levelUp % 10 == 0)
+        if (currentLevel % 10 == 0)
         {
-            levelDown = 9;
+            levelIndex = 9;
         }
         else
         {
-            levelDown = (levelUp % 10) - 1;
+            levelIndex = (currentLevel % 10) - 1;
         }
 
-        if (levelUp % 10 > 0)
+        if (currentLevel % 10 > 0)
         {
-            chapterID = (levelUp / 10) + 1;
+            chapterID = (currentLevel / 10) + 1;
         }
         else
         {
-            chapterID = levelUp / 10;
+            chapterID = currentLevel / 10;
         }
 
         // The chapter's array is changed in place below, so LevelMng.SavePassLevelData sees the
@@ -689,16 +689,16 @@ public class PassPanel : BasePanel
         // Stars only count when they beat the stored best. starAll gains the difference, so
         // replaying a level at a lower or equal score never changes the total or the save data.
         // For example, going from 1 to 3 stars adds 2.
-        if (tempChapterResult[levelDown] < starNum)
+        if (tempChapterResult[levelIndex] < starNum)
         {
-            starAll -= tempChapterResult[levelDown];
+            starAll -= tempChapterResult[levelIndex];
             starAll += starNum;
             PlayerPrefs.SetInt("starAll", starAll);
             Debug.Log("starAll : " + starAll);
-            // CheckAchie reads "starAll" back from PlayerPrefs, so the SetInt above must come
-            // first.
-            CheckAchie();
-            tempChapterResult[levelDown] = starNum;
+            // CheckStarAchievement reads "starAll" back from PlayerPrefs, so the SetInt above must
+            // come first.
+            CheckStarAchievement();
+            tempChapterResult[levelIndex] = starNum;
             LevelMng.SavePassLevelData(chapterID);
         }
     }
@@ -707,7 +707,7 @@ public class PassPanel : BasePanel
     /// not yet claimed. If a single pass crosses two thresholds, the higher one waits for a later
     /// improvement. Each claim is marked by the presence of its key, whatever the stored value.
     /// </summary>
-    private void CheckAchie()
+    private void CheckStarAchievement()
     {
         int starAll = PlayerPrefs.GetInt("starAll");
         if (starAll >= 15 && !PlayerPrefs.HasKey("starAch15"))

@@ -60,10 +60,10 @@ public class PlayPanel : BasePanel
 
     /// <summary>
     /// Ink is tracked on a 0 to 100 scale. Init and UpdateInk assume the total stays 100, because
-    /// Init writes 100 directly into hasInkLenght and inkNum.
+    /// Init writes 100 directly into hasInkLength and inkNum.
     /// </summary>
     private float inkTotalLength = 100;
-    private float hasInkLenght = 100;
+    private float hasInkLength = 100;
     private int inkNum = 100;
 
     //是否已显示首条提示线
@@ -413,7 +413,7 @@ public class PlayPanel : BasePanel
             {
                 hintBtn.transform.Find("Img/videoImg").gameObject.SetActive(true);
             }
-            DisPlayFirstHintLine();
+            DisplayFirstHintLine();
 
         }
         else
@@ -423,7 +423,7 @@ public class PlayPanel : BasePanel
             if (GameFCD.isTestPackage || GameFCD.adsMng.isOpenAd == false
                 || (TJApp.channel == "vivo" && !TJCfg.adOpen))
             {
-                DisPlayFirstHintLine();
+                DisplayFirstHintLine();
                 return;
             }
             GameFCD.adsMng.ShowIncent(HintBtnCallBackIncent);
@@ -439,7 +439,7 @@ public class PlayPanel : BasePanel
         // nothing is spent.
         if (result)
         {
-            DisPlayFirstHintLine();
+            DisplayFirstHintLine();
         }
         else
         {
@@ -477,7 +477,7 @@ public class PlayPanel : BasePanel
                 // skip button is offered as well.
                 if (isHasHint)
                 {
-                    DisPlayFirstHintLine();
+                    DisplayFirstHintLine();
                     StartCoroutine(EnableSkipBtn());
                 }
             }
@@ -534,13 +534,13 @@ public class PlayPanel : BasePanel
     {
         // The remaining ink is clamped at 0. Example: 100 left, 37.5 used, gives 62.5 left, a fill
         // of 0.625 and a label of "62%". The label is floored, so 0.999 shows "99%".
-        hasInkLenght -= usedInk;
-        if (hasInkLenght<0)
+        hasInkLength -= usedInk;
+        if (hasInkLength<0)
         {
-            hasInkLenght = 0;
+            hasInkLength = 0;
         }
 
-        float result = hasInkLenght / inkTotalLength;
+        float result = hasInkLength / inkTotalLength;
         inkImg.fillAmount = result;
         inkNum = Mathf.FloorToInt(result*100);
         inkTxt.text = inkNum.ToString() + "%";
@@ -604,7 +604,7 @@ public class PlayPanel : BasePanel
 
         inkImg.fillAmount = 1;
         inkTxt.text = 100.ToString()+"%";
-        hasInkLenght = 100;
+        hasInkLength = 100;
         inkNum = 100;
         gameTimer = 0;
         // Same badge rule as in HintBtnClick. Both places must stay in step.
@@ -660,7 +660,7 @@ public class PlayPanel : BasePanel
     }
 
     //显示首条提示线
-    public void DisPlayFirstHintLine()
+    public void DisplayFirstHintLine()
     {
         // Each level object reveals its first hint line at most once. isDisplayHint is set even
         // when the level has no hint lines. This requires currentLevelObj to be non-null and to

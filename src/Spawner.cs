@@ -68,13 +68,13 @@ public class Spawner : MonoBehaviour {
 			Ypos = -2f;
 		}
 
-		ChallengeItem go = spawners [currentIndex];
+		ChallengeItem prefab = spawners [currentIndex];
 
-		ChallengeItem font = Instantiate (go, original);
+		ChallengeItem item = Instantiate (prefab, original);
 
 		//随机生成钢针的高度
-		font.InitPosition (direction,new Vector3 (x, Ypos, 0f), new Vector3 (xPos, Ypos, 0f));
-		font.Show();
+		item.InitPosition (direction,new Vector3 (x, Ypos, 0f), new Vector3 (xPos, Ypos, 0f));
+		item.Show();
 
 	}
 
@@ -83,8 +83,8 @@ public class Spawner : MonoBehaviour {
 		// Setting the index to 0 sends the next Spawn into the random branch.
 		currentIndex = 0;
 
-		ChallengeItem go = spawners [0];
-		ChallengeItem start = Instantiate (go, original);
+		ChallengeItem prefab = spawners [0];
+		ChallengeItem start = Instantiate (prefab, original);
 		start.InitPosition (direction,new Vector3 (7.75f, -1.63f, 0f), new Vector3 (2.19f, -1.63f, 0f));
 		start.Show ();
 
