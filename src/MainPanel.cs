@@ -525,7 +525,7 @@ public class MainPanel : BasePanel
     {
         Text tipTxt = redeemPanel.Find("Tip").GetComponent<Text>();
         tipTxt.text = tipcontent;
-        tipTxt.color = new Color(1, 1, 1, 1);
+        tipTxt.color = Color.white;
         tipTxt.gameObject.SetActive(true);
         tipTxt.DOFade(0, 1).OnComplete(() =>
         {
@@ -550,15 +550,15 @@ public class MainPanel : BasePanel
     }
 
     /// <summary>
-    /// giftType 1 gives coins and giftType 2 gives hints; any other value still opens the feedback
-    /// window but hides neither count text.
+    /// Reward.coin gives coins and Reward.Ticket gives hints; any other value still opens the
+    /// feedback window but hides neither count text.
     /// </summary>
     public void RedeemGift(int giftType, int num)
     {
         redeemInput.text = string.Empty;
         redeemWindow.gameObject.SetActive(false);
 
-        if (giftType == 1)
+        if (giftType == Reward.coin)
         {
             Text iconTxt = redeemGetWindow.Find("CoinTxt").GetComponent<Text>();
             redeemGetWindow.Find("HintTxt").gameObject.SetActive(false);
@@ -566,7 +566,7 @@ public class MainPanel : BasePanel
             iconTxt.gameObject.SetActive(true);
         }
 
-        if (giftType == 2)
+        if (giftType == Reward.Ticket)
         {
             Text iconTxt = redeemGetWindow.Find("HintTxt").GetComponent<Text>();
             redeemGetWindow.Find("CoinTxt").gameObject.SetActive(false);
@@ -576,7 +576,7 @@ public class MainPanel : BasePanel
 
         redeemGetWindow.gameObject.SetActive(true);
 
-        if (giftType == 1)
+        if (giftType == Reward.coin)
         {
             StartCoroutine(RedeemCoinAnim(num));
         }

@@ -277,7 +277,7 @@ public class PlayPanel : BasePanel
         pausePanel.gameObject.SetActive(true);
         // The panel is scaled to zero just before activation, so the bounce always starts from
         // nothing, even if an earlier tween left it partly scaled.
-        pausePanelChildTra.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.OutBounce);
+        pausePanelChildTra.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBounce);
 
         AdsManager.Event("game_suspend",string.Empty, string.Empty);
     }
@@ -587,7 +587,7 @@ public class PlayPanel : BasePanel
             drawTimes.gameObject.SetActive(true);
             inkImg.gameObject.SetActive(false);
             drawLimitPanel.gameObject.SetActive(true);
-            drawLimitPanel.GetChild(0).DOScale(new Vector3(1, 1, 1), 0.5f);
+            drawLimitPanel.GetChild(0).DOScale(Vector3.one, 0.5f);
             drawTimes.Find("Times").GetComponent<Text>().text = "x " + LevelMng.drawTimes.ToString();
         }
         else
