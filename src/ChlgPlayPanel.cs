@@ -57,8 +57,8 @@ public class ChlgPlayPanel : BasePanel
 
     void Awake()
     {
-        settingPanel = transform.Find("SettingPanel").transform;
-        gameOverPanel = transform.Find("GameOver").transform;
+        settingPanel = transform.Find("SettingPanel");
+        gameOverPanel = transform.Find("GameOver");
 
         coinTxt = transform.Find("Top/CoinTxt").GetComponent<Text>();
         backBtn = transform.Find("Top/BackBtn").GetComponent<Button>();
